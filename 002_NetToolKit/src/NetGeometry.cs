@@ -65,11 +65,11 @@ namespace NetToolKit
             ref System.Drawing.Point[] points)
         {
             System.Drawing.Drawing2D.Matrix angleMatrix = new System.Drawing.Drawing2D.Matrix();
-            // Transforms apply in reverse order of these calls, so each point is rotated about the
-            // origin and then moved by center. The points end up offset by center rather than
-            // rotated around it.
+            // Transforms apply in reverse order of these calls, so each point is moved by -center,
+            // rotated about the origin and moved back by center: a rotation around center.
             angleMatrix.Translate(center.X, center.Y);
             angleMatrix.Rotate(angle);
+            angleMatrix.Translate(-center.X, -center.Y);
             // The points array is modified in place.
             angleMatrix.TransformPoints(points);
         }

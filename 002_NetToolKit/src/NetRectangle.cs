@@ -325,9 +325,7 @@ namespace NetToolKit
                     break;
                 case System.Drawing.ContentAlignment.BottomLeft:
                     vertical = OutterRect.Bottom - refInnerRect.Bottom - nPadding;
-                    // The left edge here uses nPadding as an absolute X, not as an offset from
-                    // OutterRect.Left.
-                    refInnerRect.Location = new System.Drawing.PointF(nPadding, refInnerRect.Top + vertical);
+                    refInnerRect.Location = new System.Drawing.PointF(OutterRect.Left + nPadding, refInnerRect.Top + vertical);
                     break;
                 case System.Drawing.ContentAlignment.BottomRight:
                     horiz = OutterRect.Right - refInnerRect.Right - nPadding;
@@ -338,23 +336,21 @@ namespace NetToolKit
                     // MiddleCenter leaves the rectangle where it is.
                     break;
                 case System.Drawing.ContentAlignment.MiddleLeft:
-                    refInnerRect.Location = new System.Drawing.PointF(nPadding, refInnerRect.Top);
+                    refInnerRect.Location = new System.Drawing.PointF(OutterRect.Left + nPadding, refInnerRect.Top);
                     break;
                 case System.Drawing.ContentAlignment.MiddleRight:
                     horiz = OutterRect.Right - refInnerRect.Right - nPadding;
                     refInnerRect.Location = new System.Drawing.PointF(refInnerRect.Left + horiz, refInnerRect.Top);
                     break;
                 case System.Drawing.ContentAlignment.TopCenter:
-                    refInnerRect.Location = new System.Drawing.PointF(refInnerRect.Left, nPadding);
+                    refInnerRect.Location = new System.Drawing.PointF(refInnerRect.Left, OutterRect.Top + nPadding);
                     break;
                 case System.Drawing.ContentAlignment.TopLeft:
-                    // The absolute padding point does not take the outer rectangle's origin into
-                    // account.
-                    refInnerRect.Location = new System.Drawing.Point(nPadding, nPadding);
+                    refInnerRect.Location = new System.Drawing.PointF(OutterRect.Left + nPadding, OutterRect.Top + nPadding);
                     break;
                 case System.Drawing.ContentAlignment.TopRight:
                     horiz = OutterRect.Right - refInnerRect.Right - nPadding;
-                    refInnerRect.Location = new System.Drawing.PointF(refInnerRect.Left + horiz, nPadding);
+                    refInnerRect.Location = new System.Drawing.PointF(refInnerRect.Left + horiz, OutterRect.Top + nPadding);
                     break;
                 default:
                     break;
@@ -413,8 +409,7 @@ namespace NetToolKit
             {
                 top = rcRect.Top + (rcRect.Height - nHeight) / 2;
             }
-            // The bottom is measured from the original top, not from the centered top.
-            int bottom = rcRect.Top + nHeight;
+            int bottom = top + nHeight;
             rcRect = System.Drawing.Rectangle.FromLTRB(rcRect.Left, top, rcRect.Right, bottom);
         }
 
@@ -427,7 +422,7 @@ namespace NetToolKit
             {
                 top = rcRect.Top + (rcRect.Height - nHeight) / 2;
             }
-            float bottom = rcRect.Top + nHeight;
+            float bottom = top + nHeight;
             rcRect = System.Drawing.RectangleF.FromLTRB(rcRect.Left, top, rcRect.Right, bottom);
         }
 
