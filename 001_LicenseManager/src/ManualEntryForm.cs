@@ -125,6 +125,7 @@ namespace LicenseManager
 				// still close the form.
 				e.Cancel = true;
 				errorProvider1.SetError(unlockCodeTextBox, "A Serial number is required.");
+				return;
 			}
 			#endregion
 
