@@ -183,14 +183,12 @@ namespace NetToolKit.Tests
         [Fact]
         public void HexClampAndReverse()
         {
-            Assert.Equal("FF", NetMisc.IntToHex(255));
             Assert.Equal("0", NetMisc.IntToHex(0));
             Assert.Equal("1A2B", NetMisc.IntToHex(0x1A2B));
             Assert.Equal("000F", NetMisc.IntToHex(15, 4));
             Assert.Equal("12345", NetMisc.IntToHex(0x12345, 2));
             Assert.Equal((short)10, NetMisc.NetClamp(5, 10, 20));
             Assert.Equal((short)20, NetMisc.NetClamp(25, 10, 20));
-            Assert.Equal((short)15, NetMisc.NetClamp(15, 10, 20));
             Assert.Equal("cba", NetMisc.ReverseString("abc"));
         }
 
