@@ -29,11 +29,9 @@ namespace LicenseManager.Tests
             Directory.Delete(folder, true);
         }
 
-        private string Write(string name, params string[] lines)
+        private void Write(string name, params string[] lines)
         {
-            string path = Path.Combine(folder, name);
-            File.WriteAllLines(path, lines);
-            return path;
+            File.WriteAllLines(Path.Combine(folder, name), lines);
         }
 
         [Fact]
