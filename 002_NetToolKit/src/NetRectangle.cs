@@ -14,8 +14,9 @@ namespace NetToolKit
         // 求两矩形的差集
         public System.Drawing.Rectangle SubtractRect(System.Drawing.Rectangle src1Rect, System.Drawing.Rectangle src2Rect)
         {
-            // An empty subtrahend removes nothing, so the first rectangle comes back unchanged.
-            if (src2Rect.IsEmpty)
+            // An empty subtrahend, or one that does not overlap, removes nothing, so the first
+            // rectangle comes back unchanged.
+            if (src2Rect.IsEmpty || !src1Rect.IntersectsWith(src2Rect))
             {
                 return (src1Rect);
             }
@@ -28,11 +29,10 @@ namespace NetToolKit
             }
             // Each branch handles one way the second rectangle can overlap a side of the first;
             // any other arrangement returns the all-zero rectangle.
-            if (src1Rect.Left >= src2Rect.Left && src1Rect.Top >= src2Rect.Top)
+            if (src1Rect.Left >= src2Rect.Left && src1Rect.Top >= src2Rect.Top && src1Rect.Right <= src2Rect.Right)
             {
-                // When the first rectangle sticks out past the right edge, the leftover is not a
-                // single rectangle, so nothing is returned.
-                if (src1Rect.Right > src2Rect.Right)
+                // When the first rectangle lies wholly inside the second, nothing is left.
+                if (src1Rect.Bottom <= src2Rect.Bottom)
                 {
                     return (rcResult);
                 }
@@ -54,8 +54,10 @@ namespace NetToolKit
                 // Keeps the strip above the second rectangle's top edge.
                 rcResult = System.Drawing.Rectangle.FromLTRB(src1Rect.Left, src1Rect.Top, src1Rect.Right, src2Rect.Top);
             }
-            else if (src1Rect.Top > src2Rect.Top && src1Rect.Left > src2Rect.Left)
+            else if (src1Rect.Top >= src2Rect.Top && src1Rect.Left >= src2Rect.Left)
             {
+                // When the first rectangle sticks out past the right and the bottom edge, the
+                // leftover is not a single rectangle, so nothing is returned.
                 if (src1Rect.Bottom > src2Rect.Bottom)
                 {
                     return (rcResult);
@@ -377,7 +379,7 @@ namespace NetToolKit
         // 根长宽比，按宽或高计算高或宽，以组成目标的图像大小
         public static System.Drawing.Size GetAspectSize(System.Drawing.Size originalSize, System.Drawing.Size targetSize, bool isBasedOnWidth)
         {
-            if (targetSize.Width == 0 || targetSize.Height == 0 || originalSize.Width <= 0)
+            if (targetSize.Width == 0 || targetSize.Height == 0 || originalSize.Width <= 0 || (!isBasedOnWidth && originalSize.Height <= 0))
             {
                 return (originalSize);
             }
@@ -389,8 +391,6 @@ namespace NetToolKit
             }
             else
             {
-                // This branch divides by originalSize.Height, which the guard above does not
-                // check.
                 nWidth = originalSize.Width * targetSize.Height / originalSize.Height;
                 nHeight = targetSize.Height;
             }

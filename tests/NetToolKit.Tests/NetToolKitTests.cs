@@ -22,8 +22,13 @@ namespace NetToolKit.Tests
             Assert.Equal(Rectangle.FromLTRB(10, 20, 30, 30), rectangles.SubtractRect(first, Rectangle.FromLTRB(0, 0, 40, 20)));
             // It covers the right part: the strip left of it is left.
             Assert.Equal(Rectangle.FromLTRB(10, 10, 20, 30), rectangles.SubtractRect(first, Rectangle.FromLTRB(20, 0, 40, 40)));
-            // The first sticks out past the right edge: no single rectangle is left.
-            Assert.Equal(Rectangle.Empty, rectangles.SubtractRect(first, Rectangle.FromLTRB(0, 0, 20, 40)));
+            // It covers the left part: the strip right of it is left.
+            Assert.Equal(Rectangle.FromLTRB(20, 10, 30, 30), rectangles.SubtractRect(first, Rectangle.FromLTRB(0, 0, 20, 40)));
+            // The first sticks out past the right and the bottom edge: no single rectangle is left.
+            Assert.Equal(Rectangle.Empty, rectangles.SubtractRect(first, Rectangle.FromLTRB(0, 0, 20, 20)));
+            // No overlap removes nothing, and a rectangle inside the second leaves nothing.
+            Assert.Equal(first, rectangles.SubtractRect(first, Rectangle.FromLTRB(0, 0, 40, 5)));
+            Assert.Equal(Rectangle.Empty, rectangles.SubtractRect(first, Rectangle.FromLTRB(0, 0, 40, 40)));
         }
 
         [Fact]
@@ -105,6 +110,8 @@ namespace NetToolKit.Tests
 
             Assert.Equal(new Size(200, 150), NetRectangle.GetAspectSize(new Size(400, 300), new Size(200, 999)));
             Assert.Equal(new Size(40, 30), NetRectangle.GetAspectSize(new Size(400, 300), new Size(999, 30), false));
+            // A wide area of zero height can't set a width from its height.
+            Assert.Equal(new Size(100, 0), NetRectangle.ScaleSizeInRectagle(new Rectangle(0, 0, 100, 0), new Size(50, 30)));
         }
     }
 
