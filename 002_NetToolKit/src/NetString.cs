@@ -133,8 +133,8 @@ namespace NetToolKit
         {
             double test;
             CultureInfo cultrue = new CultureInfo("en-US");//串时应该以en-US格式
-            // Because this parses a double, "1.5" counts as an integer here too.
-            return (double.TryParse(source, NumberStyles.Number, cultrue, out test));
+            // A number with a fractional part, such as "1.5", is not an integer.
+            return (double.TryParse(source, NumberStyles.Number, cultrue, out test) && test == Math.Truncate(test));
         }
 
         // 是否是整数
@@ -142,10 +142,11 @@ namespace NetToolKit
         {
             CultureInfo cultrue = new CultureInfo("en-US");//串时应该以en-US格式
             double doubleValue = 0;
-            bool bValue = double.TryParse(source, NumberStyles.Number, cultrue, out doubleValue);
-            // The fraction is truncated toward zero. On failure the value is 0 and false is
-            // returned.
-            intValue = (int)doubleValue;
+            bool bValue = double.TryParse(source, NumberStyles.Number, cultrue, out doubleValue)
+                && doubleValue > int.MinValue - 1d && doubleValue < int.MaxValue + 1d;
+            // The fraction is truncated toward zero. On failure, or outside the int range, the
+            // value is 0 and false is returned.
+            intValue = bValue ? (int)doubleValue : 0;
             return bValue;
         }
 

@@ -164,7 +164,8 @@ namespace NetToolKit.Tests
         {
             Assert.True(NetString.IsDoubleString("1,234.5"));
             Assert.False(NetString.IsDoubleString("abc"));
-            Assert.True(NetString.IsIntegerString("1.5"));
+            Assert.True(NetString.IsIntegerString("1,234"));
+            Assert.False(NetString.IsIntegerString("1.5"));
             double d = 0;
             Assert.True(NetString.GetDoubleValue("2.25", ref d));
             Assert.Equal(2.25, d);
