@@ -72,6 +72,7 @@ namespace NetToolKit
             angleMatrix.Translate(-center.X, -center.Y);
             // The points array is modified in place.
             angleMatrix.TransformPoints(points);
+            angleMatrix.Dispose();
         }
     }
 }

@@ -79,8 +79,8 @@ namespace NetToolKit
 
                 switch (format)
                 {
-                    // For this label, and for any unknown format, the stream stays empty and the
-                    // Bitmap constructor below gets no image data.
+                    // For this label, and for any unknown format, the stream stays empty and null
+                    // is returned.
                     case "WMForXMAL":
                         break;
                     case "BMP":
@@ -108,6 +108,8 @@ namespace NetToolKit
                 }
        
             
+            if (imageStream.Length == 0)
+                return null;
             // GDI+ needs the stream to stay open for as long as the Bitmap is in use, so
             // imageStream is not disposed here.
             return new Bitmap(imageStream);
@@ -144,8 +146,8 @@ namespace NetToolKit
 
             switch (format)
             {
-                // For this label, and for any unknown format, the stream stays empty and the
-                // Bitmap constructor below gets no image data.
+                // For this label, and for any unknown format, the stream stays empty and null is
+                // returned.
                 case "WMForXAML":
                     break;
                 case "BMP":
@@ -173,6 +175,8 @@ namespace NetToolKit
             }
 
 
+            if (imageStream.Length == 0)
+                return null;
             return new Bitmap(imageStream);
         }
 
@@ -246,7 +250,10 @@ namespace NetToolKit
                 float ratio2 = backSrcHeight / (float)imageSize.Height;
                 float ratio = Math.Min(ratio1, ratio2);
 
-                System.Drawing.Bitmap thumbnailBitmap = new System.Drawing.Bitmap((int)backSrcWidth, (int)backSrcHeight, newBitmap.PixelFormat);
+                // GDI+ can't draw on an indexed format, such as the one a GIF decodes to.
+                System.Drawing.Imaging.PixelFormat pixelFormat = (newBitmap.PixelFormat & System.Drawing.Imaging.PixelFormat.Indexed) != 0
+                    ? System.Drawing.Imaging.PixelFormat.Format32bppArgb : newBitmap.PixelFormat;
+                System.Drawing.Bitmap thumbnailBitmap = new System.Drawing.Bitmap((int)backSrcWidth, (int)backSrcHeight, pixelFormat);
                 System.Drawing.Graphics thumbnailGraph = System.Drawing.Graphics.FromImage(thumbnailBitmap);
                 thumbnailGraph.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
                 thumbnailGraph.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
@@ -262,6 +269,9 @@ namespace NetToolKit
                 // The 300 dpi bitmap is squeezed into a rectangle of imageSize pixels. With 96x48
                 // the render is 300x150 and the result is 96x48.
                 thumbnailGraph.DrawImage(newBitmap, new System.Drawing.Rectangle(0, 0, sourceWidth, sourceHeight));
+                thumbnailGraph.Dispose();
+                backBrush.Dispose();
+                newBitmap.Dispose();
 
                 return thumbnailBitmap;
         }
@@ -319,9 +329,7 @@ namespace NetToolKit
             JpegBitmapEncoder bitmapEncoder = new JpegBitmapEncoder();
             bitmapEncoder.Frames.Add(BitmapFrame.Create(bitmapImage));
             bitmapEncoder.Save(stream);
-            // GetBuffer returns the whole internal buffer, which can be longer than the encoded
-            // data, so the array may end in unused zero bytes.
-            return stream.GetBuffer();
+            return stream.ToArray();
         }
 
 
@@ -346,8 +354,7 @@ namespace NetToolKit
             JpegBitmapEncoder bitmapEncoder = new JpegBitmapEncoder();
             bitmapEncoder.Frames.Add(BitmapFrame.Create((BitmapSource)bitmapImage.Source));
             bitmapEncoder.Save(stream);
-            // As above, the array can hold trailing bytes beyond the written JPEG data.
-            return stream.GetBuffer();
+            return stream.ToArray();
         }
 
         /// <summary>
@@ -566,7 +573,7 @@ namespace NetToolKit
             if (image == null)
                 return null;
             // Convert image to byte
-            var imagedata = getImageBytesFromImage((BitmapImage )image.Source);
+            var imagedata = getImageBytesFromImage(image);
 
             // pass it over to method for getting the wpf image from Bytes
             if (imagedata != null)
