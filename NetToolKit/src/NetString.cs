@@ -13,7 +13,7 @@ namespace NetToolKit
         {
             byte[] btValue = new byte[source.Length];
             // Gives one byte per char. ASCII encoding replaces characters above 127 with '?'.
-            System.Text.Encoding.ASCII.GetBytes(source.ToCharArray(), 0, source.Length, btValue, (int)0);
+            System.Text.Encoding.ASCII.GetBytes(source.ToCharArray(), 0, source.Length, btValue, 0);
             return (btValue);
         }
 
@@ -112,8 +112,8 @@ namespace NetToolKit
                 double test;
                 // A fixed en-US culture makes '.' the decimal point and ',' the group separator,
                 // whatever the machine's settings are.
-                CultureInfo cultrue = new CultureInfo("en-US");
-                return (double.TryParse(source, NumberStyles.Number, cultrue, out test));
+                CultureInfo culture = new CultureInfo("en-US");
+                return (double.TryParse(source, NumberStyles.Number, culture, out test));
             }
             catch
             {
@@ -124,25 +124,25 @@ namespace NetToolKit
         // 是否是浮点数值
         public static bool GetDoubleValue(string source, ref double doubleValue)
         {
-            CultureInfo cultrue = new CultureInfo("en-US");
-            return (double.TryParse(source, NumberStyles.Number, cultrue, out doubleValue));
+            CultureInfo culture = new CultureInfo("en-US");
+            return (double.TryParse(source, NumberStyles.Number, culture, out doubleValue));
         }
 
         // 是否是整数
         public static bool IsIntegerString(string source)
         {
             double test;
-            CultureInfo cultrue = new CultureInfo("en-US");//串时应该以en-US格式
+            CultureInfo culture = new CultureInfo("en-US");//串时应该以en-US格式
             // A number with a fractional part, such as "1.5", is not an integer.
-            return (double.TryParse(source, NumberStyles.Number, cultrue, out test) && test == Math.Truncate(test));
+            return (double.TryParse(source, NumberStyles.Number, culture, out test) && test == Math.Truncate(test));
         }
 
         // 是否是整数
         public static bool GetIntegerValue(string source, ref int intValue)
         {
-            CultureInfo cultrue = new CultureInfo("en-US");//串时应该以en-US格式
+            CultureInfo culture = new CultureInfo("en-US");//串时应该以en-US格式
             double doubleValue = 0;
-            bool bValue = double.TryParse(source, NumberStyles.Number, cultrue, out doubleValue)
+            bool bValue = double.TryParse(source, NumberStyles.Number, culture, out doubleValue)
                 && doubleValue > int.MinValue - 1d && doubleValue < int.MaxValue + 1d;
             // The fraction is truncated toward zero. On failure, or outside the int range, the
             // value is 0 and false is returned.
