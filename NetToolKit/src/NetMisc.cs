@@ -25,8 +25,8 @@ namespace NetToolKit
         {
             // The channels go in blue, green, red order, so pure red gives "0000FF". Alpha is
             // dropped.
-            string rgb = IntToHex((int)(actColor.B), 2) + IntToHex((int)(actColor.G), 2) +
-            IntToHex((int)(actColor.R), 2);
+            string rgb = IntToHex(actColor.B, 2) + IntToHex(actColor.G, 2) +
+            IntToHex(actColor.R, 2);
             return rgb;
         }
 
@@ -58,8 +58,6 @@ namespace NetToolKit
             memoryStream.Position = 0;
 
             BitmapImage wpfImage = new BitmapImage();
-
-            wpfImage = new BitmapImage();
             wpfImage.BeginInit();
             // Without CacheOption.OnLoad the image can decode lazily from this stream, so the
             // stream has to stay alive.
@@ -81,7 +79,7 @@ namespace NetToolKit
                 {
                     // For this label, and for any unknown format, the stream stays empty and null
                     // is returned.
-                    case "WMForXMAL":
+                    case "WMForXAML":
                         break;
                     case "BMP":
                         BmpBitmapEncoder bmpEncoder = new BmpBitmapEncoder();
@@ -130,11 +128,11 @@ namespace NetToolKit
             // The bytes are decoded into a frame; the encoder only holds that frame and is never
             // saved, so format only has to be one that GetEncoder knows.
             encoder.Frames.Add(BitmapFrame.Create(imageStream));
-            bmpSource = (BitmapSource)encoder.Frames[0];
+            bmpSource = encoder.Frames[0];
 
-            var ResultImage = new System.Windows.Controls.Image();
-            ResultImage.Source = bmpSource;
-            return ResultImage;
+            var resultImage = new System.Windows.Controls.Image();
+            resultImage.Source = bmpSource;
+            return resultImage;
         }
 
         public static Bitmap GetEncodedBitmap(BitmapSource bmpSource, string format)
@@ -289,7 +287,7 @@ namespace NetToolKit
             {
                 // This label and any unmatched format return null, and callers treat null as an
                 // unsupported format.
-                case "WMForXMAL":
+                case "WMForXAML":
                     break;
                 case "BMP":
                     encoder = new BmpBitmapEncoder();
@@ -455,7 +453,7 @@ namespace NetToolKit
             {
                 // Errors are shown to the user and turned into null, so callers cannot tell a
                 // failure from a null input.
-                System.Windows.MessageBox.Show("CloneElement : " + ex.Message.ToString());
+                System.Windows.MessageBox.Show("CloneElement : " + ex.Message);
                 return null;
             }
             
