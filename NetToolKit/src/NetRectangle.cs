@@ -206,28 +206,28 @@ namespace NetToolKit
         // 根据一个矩形的大小获取区域大小，该区域的大小为一个等比的比值。
         public static System.Drawing.Size NetScaleToSize(System.Drawing.Size boundingSize, System.Drawing.Size scaledSize)
         {
-            System.Drawing.Size objSize2 = boundingSize;
+            System.Drawing.Size objSize = boundingSize;
             // If any size is zero, the bounding size is returned as it is, without keeping the
             // aspect ratio.
             if (scaledSize.Width != 0 && scaledSize.Height != 0 && boundingSize.Width != 0 && boundingSize.Height != 0)
             {
                 // Ratios are held as width per height times 1000 in long so that no floating point
                 // is needed. For 200x100 that is 2000.
-                long num1 = (scaledSize.Width * 1000L) / scaledSize.Height;
-                long num2 = (boundingSize.Width * 1000L) / boundingSize.Height;
+                long scaledRatio = (scaledSize.Width * 1000L) / scaledSize.Height;
+                long boundingRatio = (boundingSize.Width * 1000L) / boundingSize.Height;
                 // An object wider than the bounds takes the full width and a reduced height.
                 // Otherwise it takes the full height and a reduced width. With bounds 100x100 and
                 // object 200x100, the result is 100x50.
-                if (num1 > num2)
+                if (scaledRatio > boundingRatio)
                 {
-                    objSize2.Height -= (int)(boundingSize.Height - ((boundingSize.Width * 1000L) / num1));
+                    objSize.Height -= (int)(boundingSize.Height - ((boundingSize.Width * 1000L) / scaledRatio));
                 }
                 else
                 {
-                    objSize2.Width -= (int)(boundingSize.Width - ((boundingSize.Height * num1) / 1000));
+                    objSize.Width -= (int)(boundingSize.Width - ((boundingSize.Height * scaledRatio) / 1000));
                 }
             }
-            return objSize2;
+            return objSize;
         }
 
         // 根据ContentAlignment获取矩形区域
