@@ -84,7 +84,7 @@ namespace LicenseManager
         /// <returns>Null if no licenses exist with a matching product name, otherwise a license.</returns>
         public LicenseRecord GetLicenseByProduct( string ProductName ) 
         {
-            LicenseRecord temp = null; // temporary if found, null if not.
+            LicenseRecord record = null; // the license if found, null if not.
             
             // Hashtable order is unspecified, so with duplicate product names "first" is not
             // predictable between runs.
@@ -93,19 +93,19 @@ namespace LicenseManager
             {
                 if( licEnum.Value != null && licEnum.Value is LicenseRecord )
                 {
-                    LicenseRecord templt = licEnum.Value as LicenseRecord;
+                    LicenseRecord current = licEnum.Value as LicenseRecord;
                     // Comparison is ordinal and case-sensitive; a license whose ProductName is
                     // null throws here.
-                    if( templt != null && templt.LicenseInfo != null && templt.LicenseInfo.ProductName.Equals( ProductName ) )
+                    if( current != null && current.LicenseInfo != null && current.LicenseInfo.ProductName.Equals( ProductName ) )
                     {
-                        temp = templt;
+                        record = current;
                         break;
                     }
                 }
             }
             // Clearing the enumerator has no effect on the result.
             licEnum = null;
-            return temp;
+            return record;
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace LicenseManager
         {
             // The returned array is never null despite the doc comment; with no loaded licenses it
             // is empty.
-            System.Collections.ArrayList temp = new System.Collections.ArrayList();
+            System.Collections.ArrayList names = new System.Collections.ArrayList();
             System.Collections.IDictionaryEnumerator enumlic = Dictionary.GetEnumerator();
             while( enumlic.MoveNext() )
             {
@@ -197,17 +197,17 @@ namespace LicenseManager
                         if( VisibleOnly == true )
                         {
                             if( record.LicenseInfo.Visible == true )
-                                temp.Add( record.LicenseInfo.ProductName );
+                                names.Add( record.LicenseInfo.ProductName );
                         }
                         else
                         {
                             // Product names are not deduplicated, and may include nulls.
-                            temp.Add( record.LicenseInfo.ProductName );
+                            names.Add( record.LicenseInfo.ProductName );
                         }
                     }
                 }
             }
-            return temp.ToArray( typeof( string ) ) as string[];
+            return names.ToArray( typeof( string ) ) as string[];
         }
     }
 }
