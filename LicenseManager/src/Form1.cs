@@ -255,7 +255,7 @@ namespace LicenseManager
 					return;
 				try
 				{
-					record.LicenseInfo.License(serialTextBox.Text, entry.SerialNumber, firstNameTextBox.Text, lastNameTextBox.Text, companyTextBox.Text, emailTextBox.Text, telTextBox.Text);
+					record.LicenseInfo.License(serialTextBox.Text, entry.UnlockCode, firstNameTextBox.Text, lastNameTextBox.Text, companyTextBox.Text, emailTextBox.Text, telTextBox.Text);
 					ShowDetails();
 				}
 				catch (Exception ex)

@@ -109,7 +109,7 @@ namespace LicenseManager
 		/// <summary>
 		/// Returns the text box contents unchanged and unvalidated.
 		/// </summary>
-		public string SerialNumber
+		public string UnlockCode
 		{ 
 			get { return unlockCodeTextBox.Text; } 
 		}

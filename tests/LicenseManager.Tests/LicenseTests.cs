@@ -135,7 +135,7 @@ namespace LicenseManager.Tests
                 code.Text = "123-45";
                 Assert.True(form.ValidateChildren());
                 Assert.Equal(string.Empty, errors.GetError(code));
-                Assert.Equal("123-45", form.SerialNumber);
+                Assert.Equal("123-45", form.UnlockCode);
             }
         }
     }
